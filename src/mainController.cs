@@ -147,7 +147,7 @@ public class mainController : MonoBehaviour {
 		sp7.transform.rotation = Quaternion.identity;
 		sp7.GetComponent<UISprite>().depth = (int)sp7.transform.localPosition.z * -1;
 		
-		sp8.transform.RotateAround(Vector3.zero , Vector3.up , 156.5f + theeta);
+		sp8.transform.RotateAround(Vector3.zero , Vector3.up , 157.5f + theeta);
 		sp8.transform.rotation = Quaternion.identity;
 		sp8.GetComponent<UISprite>().depth = (int)sp8.transform.localPosition.z * -1;
 		
@@ -450,12 +450,11 @@ public class mainController : MonoBehaviour {
 			
 			
 			System.TimeSpan differenceSpan = todayDate.Subtract(tempDateFromString);
-			// Milliseconds is only the millisecond part of the span, not the total, so a stored
-			// time can pass this test by chance. When neither test passes, popupInProgress stays
-			// true, and it is only cleared when a popup closes.
-			if(differenceSpan.Days > 7 || differenceSpan.Milliseconds == 0)
+			// When neither test passes, popupInProgress stays true, and it is only cleared when a
+			// popup closes.
+			if(differenceSpan.Days > 7 || differenceSpan.TotalMilliseconds == 0)
 			{
-				if(differenceSpan.Milliseconds == 0)
+				if(differenceSpan.TotalMilliseconds == 0)
 				{
 					// The first showing doesn't store a time, so it keeps coming back on every
 					// qualifying open until the user rates or declines.

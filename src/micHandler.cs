@@ -55,6 +55,8 @@ public class micHandler : MonoBehaviour {
 		_1_7.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(""+Singleton<GV>.Instance.selectedMouth+"/7");
 		_1_8.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(""+Singleton<GV>.Instance.selectedMouth+"/8");
 		Camera.main.aspect = 1.6666666f;
+		// The loading is over once the chosen mouth's frames are in.
+		Singleton<GV>.Instance.adInProgress = false;
 		
 		
 	

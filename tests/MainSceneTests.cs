@@ -11,6 +11,17 @@ public class MainSceneTests : GameTest {
 		return Enumerable.Range(1, 16).Select(i => At("P" + i).y).ToArray();
 	}
 
+	/// <summary>Opens mainScene again in the same run, up to the given opening.</summary>
+	static void OpenUntil (int opening) {
+		while(gv.openingCount < opening)
+		{
+			Engine.Load("mainScene");
+			Engine.Frame();
+		}
+	}
+
+	static string storedTime { get { return PlayerPrefs.GetString("sysString", null); } }
+
 	/// <summary>Degrees round the ring from the front, the way the ring turns.</summary>
 	static double Angle (string name) {
 		var p = At(name);
@@ -28,7 +39,10 @@ public class MainSceneTests : GameTest {
 			Assert.True(front || m.GetComponent<UISprite>().spriteName == m.name.Substring(6) + "_1");
 		}
 		Program.Run("wait 1.5");
-		Assert.Equal(18.2, Angle("Sprite1"), 0.01);
+		for(int i = 1; i <= 16; i++)
+		{
+			Assert.Equal(18.2 + (i - 1) * 22.5, Angle("Sprite" + i), 0.01);
+		}
 	}
 
 	[Fact]
@@ -75,5 +89,35 @@ public class MainSceneTests : GameTest {
 		Program.Run("back");
 		Program.Run("answer YES");
 		Assert.True(Engine.quit);
+	}
+
+	[Fact]
+	public void RatePopupShowsFromTheNinthOpeningUntilRated () {
+		OpenUntil(8);
+		Assert.Empty(AndroidPopUp.open);
+		OpenUntil(9);
+		Assert.Equal("Rate Us", AndroidPopUp.open.Single().title);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Null(storedTime);
+		Program.Run("answer REMIND");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Null(storedTime);
+		OpenUntil(10);
+		Program.Run("answer RATED");
+		Assert.Equal(1, Time.timeScale);
+		Assert.NotNull(storedTime);
+		OpenUntil(11);
+		Assert.Empty(AndroidPopUp.open);
+	}
+
+	[Theory]
+	[InlineData(8, true)]
+	[InlineData(3, false)]
+	public void RatePopupComesBackOnlyAfterSevenDays (int daysAgo, bool shows) {
+		OpenUntil(8);
+		PlayerPrefs.SetString("sysString", DateTime.Now.AddDays(-daysAgo).ToBinary().ToString());
+		OpenUntil(9);
+		Assert.Equal(shows, AndroidPopUp.open.Count == 1);
+		Assert.Equal(shows ? 0 : daysAgo, (DateTime.Now - DateTime.FromBinary(long.Parse(storedTime))).TotalDays, 0.01);
 	}
 }

@@ -59,10 +59,6 @@ public static class Program {
 		Engine.Load("mainScene");
 	}
 
-	static GameObject[] Mouths () {
-		return Engine.objects.Where(o => o.GetComponent<UISprite>() != null).ToArray();
-	}
-
 	/// <summary>The mouth frame that the talking scene shows: 1 to 8, loading, or - for none.</summary>
 	static string Shown () {
 		var on = Engine.objects.FirstOrDefault(o => o.GetComponent<SpriteRenderer>()?.enabled == true);
@@ -137,11 +133,11 @@ public static class Program {
 		string status = Engine.scene;
 		if(Engine.scene == "mainScene")
 		{
-			var mouths = Mouths();
+			var mouths = Engine.objects.Where(o => o.GetComponent<UISprite>() != null).ToArray();
 			status += " | front " + mouths.OrderByDescending(m => m.GetComponent<UISprite>().depth).First().name
 				+ " | animate " + string.Join(" ", mouths.Where(m => m.GetComponent<UISpriteAnimation>().framesPerSecond > 0).Select(m => m.name))
 				+ " | P y " + string.Join(" ", Enumerable.Range(1, 16).Select(i => GameObject.Find("P" + i).transform.localPosition.y.ToString("F1", CultureInfo.InvariantCulture)))
-				+ " | Root " + (Engine.objects.Any(o => o.name == "Root" && o.activeSelf) ? "on" : "off")
+				+ " | Root " + (GameObject.Find("Root") != null ? "on" : "off")
 				+ " | UI camera y " + GameObject.Find("UI Camera").transform.localPosition.y.ToString("F1", CultureInfo.InvariantCulture);
 		}
 		else

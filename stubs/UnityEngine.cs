@@ -108,7 +108,6 @@ namespace UnityEngine {
 
 	public class Component {
 		public GameObject gameObject;
-		public Transform transform { get { return gameObject.transform; } }
 		public T GetComponent<T> () where T : class { return gameObject.GetComponent<T>(); }
 	}
 

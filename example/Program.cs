@@ -80,22 +80,23 @@ public static class Program {
 		float number;
 		bool isNumber = float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 		var target = arg == null ? null : GameObject.Find(arg);
+		var bg = GameObject.Find("BG");
 		shown.Clear();
 		if(command == "wait" && isNumber)
 		{
 			Frames((int)Math.Round(number / Engine.frameTime));
 		}
-		else if(command == "drag" && isNumber && GameObject.Find("BG") != null)
+		else if(command == "drag" && isNumber && bg != null)
 		{
 			// NGUI sends the drag to the background; the finger reaches its end in five frames.
 			UICamera.lastTouchPosition = new Vector2(0, 0);
-			GameObject.Find("BG").SendMessage("OnDragStart");
+			bg.SendMessage("OnDragStart");
 			for(int i = 1; i <= 5; i++)
 			{
 				UICamera.lastTouchPosition = new Vector2(number * i / 5, 0);
 				Frames(1);
 			}
-			GameObject.Find("BG").SendMessage("OnDragEnd");
+			bg.SendMessage("OnDragEnd");
 		}
 		else if(command == "tap" && target != null)
 		{

@@ -450,8 +450,7 @@ public class mainController : MonoBehaviour {
 			
 			
 			System.TimeSpan differenceSpan = todayDate.Subtract(tempDateFromString);
-			// When neither test passes, popupInProgress stays true, and it is only cleared when a
-			// popup closes.
+			// When a popup shows, popupInProgress stays true until it closes.
 			if(differenceSpan.Days > 7 || differenceSpan.TotalMilliseconds == 0)
 			{
 				if(differenceSpan.TotalMilliseconds == 0)
@@ -474,6 +473,10 @@ public class mainController : MonoBehaviour {
 					PlayerPrefs.SetString("sysString" , System.DateTime.Now.ToBinary().ToString());
 				}
     		}
+			else
+			{
+				Singleton<GV>.Instance.popupInProgress = false;
+			}
 		}
 		
 	}

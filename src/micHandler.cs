@@ -297,4 +297,9 @@ public class micHandler : MonoBehaviour {
 		loading.enabled = false;
 	}
 	
+	void OnDestroy () {
+		// Ends the recording that Start began, so the microphone is free once the scene is gone.
+		Microphone.End(device);
+	}
+	
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's microphone and audio (namespace UnityEngine). The microphone is a
 // device, so it plays the 16-bit PCM WAV file that the setting MIC_WAV names as if it were spoken
-// into it from Microphone.Start on. Without the setting there is no microphone.
+// into it from Microphone.Start until Microphone.End. Without the setting there is no microphone.
 using System;
 using System.IO;
 using System.Text;
@@ -17,6 +17,10 @@ namespace UnityEngine {
 
 		public static AudioClip Start (string deviceName, bool loop, int lengthSec, int frequency) {
 			return new AudioClip(File.ReadAllBytes(deviceName), lengthSec * frequency, frequency);
+		}
+
+		public static void End (string deviceName) {
+			AudioClip.recording = null;
 		}
 
 		/// <summary>The samples recorded since Start, by the frame clock whatever the timeScale,

@@ -24,8 +24,12 @@ namespace UnityEngine {
 		internal static string level;
 		internal static List<(MonoBehaviour behaviour, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
 
-		/// <summary>Drops every object of the scene, with its Invokes and tweens, and builds the named one.</summary>
+		/// <summary>Destroys every object of the scene, with its Invokes and tweens, and builds the named one.</summary>
 		public static void Load (string name) {
+			foreach(var b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.started).ToList())
+			{
+				b.Call("OnDestroy");
+			}
 			objects.Clear();
 			invokes.Clear();
 			LeanTween.tweens.Clear();
